@@ -506,9 +506,8 @@ namespace EquationParser
                 {
                     //Not unique, that means invalid
                     Valid = false;
-                    // The message is built from the stored resource text with the name quoted in
-                    // front.
-                    error = "'" + Name + "' " + Properties.Resources.IDS_AlreadyInUse;
+                    // The name is formatted into the resource text's placeholder.
+                    error = string.Format(Properties.Resources.IDS_AlreadyInUse, Name);
                 }
             }
 
