@@ -375,7 +375,6 @@ namespace EquationParser
             m_BaseFunctionName = "FindTextIndex";
             m_FunctionName = m_BaseFunctionName + Resources.IDS_ExampleFindIndex;
             m_NumParameters = 2;
-            m_ReturnType = typeof(string);
         }  // Function_findtextindex Constructor
         //------------------------------------------------------------------------------------------
         public override bool ExecuteFunction(object[] Value, out object Result)
@@ -396,9 +395,9 @@ namespace EquationParser
             var search = Value[1] as string;
             if (search != null && text != null)
             {
-                // The order is deliberate: the first argument is searched for inside the second.
-                // The string overload of IndexOf uses a culture-sensitive comparison.
-                r =  (double)(search.IndexOf(text));
+                // The second argument is searched for inside the first. The string overload of
+                // IndexOf uses a culture-sensitive comparison.
+                r =  (double)(text.IndexOf(search));
             }
             Result = r;
 
@@ -438,10 +437,8 @@ namespace EquationParser
             var text = Value[0] as string;
             var start = (int)(double)(Value[1]);
             var count = (int)(double)(Value[2]);
-            // Requiring count < text.Length rejects a request for the whole string. For example,
-            // "abc" with start 0 and count 3 returns "". Non-double arguments throw at the casts
-            // above.
-            if (text != null && start < text.Length && count < text.Length
+            // Non-double arguments throw at the casts above.
+            if (text != null && start < text.Length
                 && start >= 0 && count >= 0 && start + count <= text.Length)
             {
                 r =  text.Substring(start, count);
@@ -777,12 +774,13 @@ namespace EquationParser
             {
                 posTemp = text.IndexOf("\r");
                 pos = text.IndexOf("\n");
-				// When "\n" comes before a later "\r", the "\r" position is still used, which
-				// skips past the "\n" as well.
+				// A "\r\n" pair is cut as one break; otherwise the earliest break is used.
 				if (posTemp >= 0 && pos >= 0)
 				{
 					if (pos == posTemp + 1)
 						posTemp = pos;
+					else
+						posTemp = Math.Min(posTemp, pos);
 				}
 				else if (pos >= 0)
 					posTemp = pos;

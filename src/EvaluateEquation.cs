@@ -232,10 +232,9 @@ namespace EquationParser
                 ret = true;
             }
 
-            // The index always moves past the old name, even when nothing was replaced, so the
-            // next search resumes after this match. Only the old name's length is added. Replacing
-            // "A" with "ABC" therefore resumes inside the new text at the separator after it.
-            index = index + len;
+            // The index moves past the match, even when nothing was replaced: past the new name
+            // after a replacement, else past the old name.
+            index = index + (ret ? newName.Length : len);
 
             return ret;
         }
@@ -1229,7 +1228,7 @@ namespace EquationParser
                         {
                             //Check if name is correct
                             int start = ch + 1;
-                            string internalName = sub.Substring(start, bpos - start);
+                            string internalName = sub.Substring(start, bpos - start).Trim('"');
                             var d = m_QuantComponentResult as Dictionary<string, double>;
 
                             if ((d != null) && (!d.ContainsKey(internalName)))

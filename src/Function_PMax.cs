@@ -857,7 +857,7 @@ namespace EquationParser
                 SumYY += (Double)Value[i + 1] * (Double)Value[i + 1];
             }
             //calculate slope
-            if ((N != 0) && (SumXX != 0))
+            if ((N != 0) && (SumXX - (SumX * SumX) / N != 0))
             {
                 // Centring turns the raw sums into n times the variance and covariance. For points
                 // (1,2), (2,4), (3,6): SumXX = 14 - 36/3 = 2 and SumXY = 28 - 6*12/3 = 4, so the
@@ -866,8 +866,6 @@ namespace EquationParser
                 SumXY -= (SumX * SumY) / N;
                 SumX = SumX / N;
                 SumY = SumY / N;
-                // SumXX is tested for zero only before centring. If every x is equal but not zero,
-                // the centred SumXX is 0 and the division gives infinity or NaN, not -1.
                 Result1 = SumXY / SumXX; //slope
             }
 
@@ -932,7 +930,7 @@ namespace EquationParser
                 SumYY += (Double)Value[i + 1] * (Double)Value[i + 1];
             }
             //calculate slope
-            if ((N != 0) && (SumXX != 0))
+            if ((N != 0) && (SumXX - (SumX * SumX) / N != 0))
             {
                 // Same centring as Slope. With (1,2), (2,4), (3,6) the slope is 2, the means are 2
                 // and 4, and the intercept is 4 - 2*2 = 0.

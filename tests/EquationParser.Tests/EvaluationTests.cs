@@ -59,6 +59,8 @@ namespace EquationParser.Tests
             Assert.Equal(2.0, EvalNumber("StdDeviation(2,4,6)"));
             Assert.Equal(2.0, EvalNumber("Slope(1,2,2,4,3,6)"));
             Assert.Equal(1.0, EvalNumber("Intercept(1,3,2,5)"), 10);
+            Assert.Equal(-1.0, EvalNumber("Slope(2,1,2,3)"));
+            Assert.Equal(-1.0, EvalNumber("Intercept(2,1,2,3)"));
             Assert.Equal(2.0, EvalNumber("ZSlope(1,2,2,4)"));
             Assert.Equal(2.0, EvalNumber("Iftri(5,0,10,1,2,3)"));
             Assert.Equal(1.0, EvalNumber("If2rng(5,8,2,10,12,1,0)"));
@@ -69,12 +71,16 @@ namespace EquationParser.Tests
         public void TextFunctions()
         {
             m_Results.SetResult("lines", "a\r\nb\r\nc");
+            m_Results.SetResult("mixed", "a\nb\r\nc");
             Assert.Equal("0.11", Eval("ToText(0.109,2)"));
             Assert.Equal(12.5, Eval("ToNumber(\"12.5\")"));
             Assert.Equal(3.0, Eval("TextLength(\"abc\")"));
             Assert.Equal("abc", Eval("Lowercase(\"AbC\")"));
             Assert.Equal("b", Eval("GetItem(\"a, b ,c\",2)"));
             Assert.Equal("b", Eval("GetLine(lines,2)"));
+            Assert.Equal("b", Eval("GetLine(mixed,2)"));
+            Assert.Equal("abc", Eval("ExtractText(\"abc\",0,3)"));
+            Assert.Equal(2.0, Eval("FindTextIndex(\"hello\",\"ll\")"));
             Assert.Equal("PASS", Eval("PassFail(1<2)"));
             Assert.Equal("FAIL", Eval("PassFail(1>2)"));
         }

@@ -19,6 +19,15 @@ namespace EquationParser.Tests
             Assert.Equal("Lowercase: Cannot be passed a non numeric argument.", Validate("Lowercase(\"A\")", true));
             Assert.Equal("Cannot interpolate stored wavelength.", Validate("Area(500,600)"));
             Assert.Equal("", Validate("Max(1,2)*Area(130,170)"));
+            Assert.Equal("", Validate("FindTextIndex(\"b\",\"abc\")+1", true));
+        }
+
+        [Fact]
+        public void ComponentNamesAreCheckedWithoutTheirQuotes()
+        {
+            m_Evaluator.SetComponentResultDictionary(new Dictionary<string, double> { { "Water", 1.5 } });
+            Assert.Equal("", Validate("C(\"Water\")"));
+            Assert.Equal("Oil: Invalid argument expression.", Validate("C(\"Oil\")"));
         }
 
         [Fact]
@@ -69,6 +78,8 @@ namespace EquationParser.Tests
             Assert.True(changed);
             Assert.Equal("dosex", m_Evaluator.RenameVariableInEquation("dosex", "dose", "amount", out changed));
             Assert.False(changed);
+            Assert.Equal("x+x", m_Evaluator.RenameVariableInEquation("abc+abc", "abc", "x", out changed));
+            Assert.Equal("xy+xy+abcd", m_Evaluator.RenameVariableInEquation("abc+abc+abcd", "abc", "xy", out changed));
         }
 
         [Fact]
