@@ -373,7 +373,7 @@ namespace EquationParser
             {
                 // A name that begins with a known function name is parsed as that function and is
                 // reserved.
-                error = string.Format(Properties.Resources.IDS_ReservedWord, m_FunctionList[0].FunctionName);
+                error = string.Format(Properties.Resources.IDS_ReservedWord, m_FunctionList[0].BaseFunctionName);
             }
             else
             {

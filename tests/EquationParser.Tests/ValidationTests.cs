@@ -60,6 +60,8 @@ namespace EquationParser.Tests
             Assert.Equal("Expression contains an illegal character: ' '.", error);
             Assert.False(m_Evaluator.IsValidVariableName(m_Results, "area", out error));
             Assert.Equal("'Area' is a reserved word.", error);
+            Assert.False(m_Evaluator.IsValidVariableName(m_Results, "Path", out error));
+            Assert.Equal("'Path' is a reserved word.", error);
             Assert.False(m_Evaluator.IsValidVariableName(m_Results, "LoopIndex", out error));
             Assert.Equal("'LoopIndex' is a reserved word.", error);
             Assert.False(m_Evaluator.IsValidVariableName(m_Results, "Max(1,2)", out error));
