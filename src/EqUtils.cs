@@ -74,9 +74,11 @@ namespace EquationParser
                 }
                 else
                 {
-                    // This branch uses the current thread culture. The result of "1,5" therefore
-                    // depends on the machine's regional settings.
-                    if (double.TryParse(expressionString,out doubleResult) == true)
+                    // This branch reads the caller's separator as the decimal point, with the rest
+                    // of the current culture's number format.
+                    NumberFormatInfo numberFormat = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
+                    numberFormat.NumberDecimalSeparator = DecimalSeparator.ToString();
+                    if (double.TryParse(expressionString,NumberStyles.Float | NumberStyles.AllowThousands,numberFormat,out doubleResult) == true)
                     {
                         ResultValue = doubleResult;
                         bWorked = true;

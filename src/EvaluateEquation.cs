@@ -155,10 +155,11 @@ namespace EquationParser
             m_ElementTypes.Add(EquationTypes.Equation_FalseLiteral);
 
             //Make list of math components
+            m_MathTypes.Add(EquationTypes.Equation_Negative);
             m_MathTypes.Add(EquationTypes.Equation_Modulo);
-            // The order of this list is the precedence order. Modulo runs before Divide, Divide
-            // before Multiply, and Subtract before Add. For example, "8*4/2" runs 4/2 first and
-            // then 8*2 = 16.
+            // The order of this list is the precedence order. A unary minus runs first, Modulo
+            // before Divide, Divide before Multiply, and Subtract before Add. For example, "8*4/2"
+            // runs 4/2 first and then 8*2 = 16.
             m_MathTypes.Add(EquationTypes.Equation_Divide);
             m_MathTypes.Add(EquationTypes.Equation_Multiply);
             m_MathTypes.Add(EquationTypes.Equation_Subtract);
@@ -405,7 +406,7 @@ namespace EquationParser
                 }
                 else if ((m_OperationList.Count == 2) &&
                           (first == EquationTypes.Equation_ResultTag) &&
-                          (m_OperationList[1] == EquationTypes.Equation_Multiply))
+                          (m_OperationList[1] == EquationTypes.Equation_Negative))
                 {
                     s = GetStringElementForEquationType(EquationTypes.Equation_Subtract);
                     error = string.Format(Properties.Resources.IDS_IllegalChar, s);
@@ -1000,7 +1001,15 @@ namespace EquationParser
             //If we don't understand the equation, set the value to zero
             if (equationValid)
             {
-                equationValid = SearchForParen();
+                try
+                {
+                    equationValid = SearchForParen();
+                }
+                catch (InvalidCastException)
+                {
+                    // An operator given values it cannot take, such as "1 AND 1", fails.
+                    equationValid = false;
+                }
             }
 
             //Set the result value
@@ -1037,7 +1046,15 @@ namespace EquationParser
             //If we don't understand the equation, set the value to zero
             if (equationValid)
             {
-                equationValid = SearchForParen();
+                try
+                {
+                    equationValid = SearchForParen();
+                }
+                catch (InvalidCastException)
+                {
+                    // An operator given values it cannot take, such as "1 AND 1", fails.
+                    equationValid = false;
+                }
             }
 
             //Set the result value
@@ -1368,12 +1385,12 @@ namespace EquationParser
                             prevOper = m_OperationList[m_OperationList.Count - 1];
                         }
                         // newVal holds the last single separator character consumed. A '-' that
-                        // follows a list separator after a result, as in "f(a;-1)", is a sign, not
-                        // a subtraction. A '-' at the start, or after anything that is not a value
-                        // or a right parenthesis, is also a sign. For example, "2*-3" becomes 2 *
-                        // -1 * 3 = -6.
+                        // follows a list separator after a result or a ')', as in "f(a;-1)" or
+                        // "f(g(a);-1)", is a sign, not a subtraction. A '-' at the start, or after
+                        // anything that is not a value or a right parenthesis, is also a sign. For
+                        // example, "2*-3" becomes 2 * (-1 * 3) = -6.
                         if ((newVal.Length > 0) && (newVal.Equals(lsep)) && (m_OperationList.Count > 0) &&
-                            (prevOper == EquationTypes.Equation_ResultTag))
+                            ((prevOper == EquationTypes.Equation_ResultTag) || (prevOper == EquationTypes.Equation_RightParen)))
                         {
                             eType = EquationTypes.Equation_Negative;
                         }
@@ -1455,12 +1472,12 @@ namespace EquationParser
                     {
                         //Split value into two
                         m_OperationList.Add(EquationTypes.Equation_ResultTag);
-                        // A unary minus becomes two elements, -1 and Multiply, so the following
-                        // operand is negated by a later Multiply pass. Modulo and Divide run
-                        // before Multiply, so "-6/2" reduces 6/2 to 3 first and then -1*3 to -3.
+                        // A unary minus becomes two elements, -1 and Negative, so the following
+                        // operand is multiplied by -1 in the first math pass. "2/-3" therefore
+                        // reduces -1 and 3 to -3 before 2/-3 runs.
                         m_ValueList.Add(-1.0);
                         m_FunctionList.Add(func);
-                        m_OperationList.Add(EquationTypes.Equation_Multiply);
+                        m_OperationList.Add(EquationTypes.Equation_Negative);
                         m_ValueList.Add(0);
                         m_FunctionList.Add(func);
                     }
@@ -1630,7 +1647,8 @@ namespace EquationParser
                 //Work on the rest of the equation
                 bret = EvaluateSubEquation(0, NumParts, false);
             }
-            return bret;
+            // "()" leaves nothing once its parentheses are removed, and that is no result.
+            return bret && (NumParts > 0);
         }
 
 
@@ -1856,10 +1874,13 @@ namespace EquationParser
                                 //Convert singles to double
                                 if (tc1 != tc2)
                                 {
-                                    // When either side is float or double, both sides are
-                                    // converted to double before the arithmetic.
-                                    if ((tc1 == TypeCode.Double) || (tc2 == TypeCode.Double) ||
-                                        (tc1 == TypeCode.Single) || (tc2 == TypeCode.Single))
+                                    // When either side is float or double and neither is text or
+                                    // a date, both sides are converted to double before the
+                                    // arithmetic.
+                                    if (((tc1 == TypeCode.Double) || (tc2 == TypeCode.Double) ||
+                                        (tc1 == TypeCode.Single) || (tc2 == TypeCode.Single)) &&
+                                        (tc1 != TypeCode.String) && (tc2 != TypeCode.String) &&
+                                        (tc1 != TypeCode.DateTime) && (tc2 != TypeCode.DateTime))
                                     {
                                         if (tc1 != TypeCode.Double)
                                         {
@@ -1908,6 +1929,7 @@ namespace EquationParser
                                 //Trap invalid case
                                 if (tc1 != tc2)
                                 {
+                                    error = true;
                                     break;
                                 }
 
@@ -1936,6 +1958,7 @@ namespace EquationParser
                                             Result = (double)m_SubValueList[i - 1] - (temp * (double)m_SubValueList[i + 1]);
                                         }
                                         break;
+                                    case EquationTypes.Equation_Negative:
                                     case EquationTypes.Equation_Multiply:
                                         if (tc1 == TypeCode.Int64)
                                         {

@@ -847,21 +847,23 @@ namespace EquationParser
             double SumXY = 0.0;
             // SumYY is accumulated but not read by the slope formula.
             double SumYY = 0.0;
+            // x is measured from the first x, so that equal x values sum to exactly 0.
+            double X0 = (Double)Value[0];
             for (int i = 0; i < j; i += 2)
             {
                 N += 1.0;
-                SumX += (Double)Value[i];
+                SumX += (Double)Value[i] - X0;
                 SumY += (Double)Value[i + 1];
-                SumXX += (Double)Value[i] * (Double)Value[i];
-                SumXY += (Double)Value[i] * (Double)Value[i + 1];
+                SumXX += ((Double)Value[i] - X0) * ((Double)Value[i] - X0);
+                SumXY += ((Double)Value[i] - X0) * (Double)Value[i + 1];
                 SumYY += (Double)Value[i + 1] * (Double)Value[i + 1];
             }
             //calculate slope
             if ((N != 0) && (SumXX - (SumX * SumX) / N != 0))
             {
                 // Centring turns the raw sums into n times the variance and covariance. For points
-                // (1,2), (2,4), (3,6): SumXX = 14 - 36/3 = 2 and SumXY = 28 - 6*12/3 = 4, so the
-                // slope is 4 / 2 = 2.
+                // (1,2), (2,4), (3,6), x from 1 is 0, 1, 2: SumXX = 5 - 9/3 = 2 and SumXY =
+                // 16 - 3*12/3 = 4, so the slope is 4 / 2 = 2.
                 SumXX -= (SumX * SumX) / N;
                 SumXY -= (SumX * SumY) / N;
                 SumX = SumX / N;
@@ -920,20 +922,22 @@ namespace EquationParser
             double SumXX = 0.0;
             double SumXY = 0.0;
             double SumYY = 0.0;
+            // x is measured from the first x, so that equal x values sum to exactly 0.
+            double X0 = (Double)Value[0];
             for (int i = 0; i < j; i += 2)
             {
                 N += 1.0;
-                SumX += (Double)Value[i];
+                SumX += (Double)Value[i] - X0;
                 SumY += (Double)Value[i + 1];
-                SumXX += (Double)Value[i] * (Double)Value[i];
-                SumXY += (Double)Value[i] * (Double)Value[i + 1];
+                SumXX += ((Double)Value[i] - X0) * ((Double)Value[i] - X0);
+                SumXY += ((Double)Value[i] - X0) * (Double)Value[i + 1];
                 SumYY += (Double)Value[i + 1] * (Double)Value[i + 1];
             }
             //calculate slope
             if ((N != 0) && (SumXX - (SumX * SumX) / N != 0))
             {
                 // Same centring as Slope. With (1,2), (2,4), (3,6) the slope is 2, the means are 2
-                // and 4, and the intercept is 4 - 2*2 = 0.
+                // (1 from the first x) and 4, and the intercept is 4 - 2*2 = 0.
                 SumXX -= (SumX * SumX) / N;
                 SumXY -= (SumX * SumY) / N;
                 SumX = SumX / N;
@@ -941,7 +945,7 @@ namespace EquationParser
                 Result1 = SumXY / SumXX; //slope
                 // The intercept comes from the slope and the two means. SumX and SumY hold the
                 // means only after the two divisions above, so those divisions must run first.
-                Result1 = SumY - (Result1 * SumX); // intercept
+                Result1 = SumY - (Result1 * (SumX + X0)); // intercept
             }
 
             Result = (Object)Result1;

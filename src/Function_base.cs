@@ -55,8 +55,8 @@ namespace EquationParser
             if (FunctionName.Length >= this.BaseFunctionNameLength)
             {
                 string tempFunctionName = FunctionName.Substring(0, this.BaseFunctionNameLength);
-                tempFunctionName = tempFunctionName.ToLower();
-                string lowerBaseFunctionName = m_BaseFunctionName.ToLower();
+                tempFunctionName = tempFunctionName.ToLowerInvariant();
+                string lowerBaseFunctionName = m_BaseFunctionName.ToLowerInvariant();
                 if (tempFunctionName.CompareTo(lowerBaseFunctionName) == 0)
                 {
                     // Functions that take arguments, including variable ones, match only when "("

@@ -18,6 +18,10 @@ namespace EquationParser.Tests
             Assert.Equal(-6.0, EvalNumber("2*-3"));
             Assert.Equal(-3.0, EvalNumber("-6/2"));
             Assert.Equal(1.5, EvalNumber("7.5 MOD 2"));
+            Assert.Equal(-2.0 / 3.0, EvalNumber("2/-3"), 10);
+            Assert.Equal(2.0, EvalNumber("2 MOD -3"));
+            object value;
+            Assert.False(m_Evaluator.Evaluate(m_Results, "()", out value));
         }
 
         [Fact]
@@ -30,6 +34,10 @@ namespace EquationParser.Tests
             Assert.Equal("abcd", Eval("\"ab\" & \"cd\""));
             Assert.Equal(true, Eval("\"ab\" == \"ab\""));
             Assert.Equal("a1", Eval("\"a\" + 1"));
+            object value;
+            Assert.False(m_Evaluator.Evaluate(m_Results, "TRUE > \"abc\"", out value));
+            Assert.False(m_Evaluator.Evaluate(m_Results, "1 < \"abc\"", out value));
+            Assert.False(m_Evaluator.Evaluate(m_Results, "1 AND 1", out value));
         }
 
         [Fact]
@@ -55,12 +63,15 @@ namespace EquationParser.Tests
             Assert.Equal(0.0, EvalNumber("sin(0)"));
             Assert.Equal(1024.0, EvalNumber("pow(2,10)"));
             Assert.Equal(14.0, EvalNumber("Max(3,7,5)*2"));
+            Assert.Equal(1.0, EvalNumber("Max(Min(1,5),-2)"));
             Assert.Equal(4.0, EvalNumber("Average(2,4,6)"));
             Assert.Equal(2.0, EvalNumber("StdDeviation(2,4,6)"));
             Assert.Equal(2.0, EvalNumber("Slope(1,2,2,4,3,6)"));
             Assert.Equal(1.0, EvalNumber("Intercept(1,3,2,5)"), 10);
             Assert.Equal(-1.0, EvalNumber("Slope(2,1,2,3)"));
             Assert.Equal(-1.0, EvalNumber("Intercept(2,1,2,3)"));
+            Assert.Equal(-1.0, EvalNumber("Slope(0.1,1,0.1,5,0.1,2)"));
+            Assert.Equal(-1.0, EvalNumber("Intercept(0.7,1,0.7,5,0.7,2)"));
             Assert.Equal(2.0, EvalNumber("ZSlope(1,2,2,4)"));
             Assert.Equal(2.0, EvalNumber("Iftri(5,0,10,1,2,3)"));
             Assert.Equal(1.0, EvalNumber("If2rng(5,8,2,10,12,1,0)"));
