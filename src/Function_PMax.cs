@@ -847,7 +847,7 @@ namespace EquationParser
             double SumXY = 0.0;
             // SumYY is accumulated but not read by the slope formula.
             double SumYY = 0.0;
-            // x is measured from the first x, so that equal x values sum to exactly 0.
+            // x is measured from the first x, so SumXX is exactly 0 when every x is equal.
             double X0 = (Double)Value[0];
             for (int i = 0; i < j; i += 2)
             {
@@ -859,7 +859,7 @@ namespace EquationParser
                 SumYY += (Double)Value[i + 1] * (Double)Value[i + 1];
             }
             //calculate slope
-            if ((N != 0) && (SumXX - (SumX * SumX) / N != 0))
+            if ((N != 0) && (SumXX != 0))
             {
                 // Centring turns the raw sums into n times the variance and covariance. For points
                 // (1,2), (2,4), (3,6), x from 1 is 0, 1, 2: SumXX = 5 - 9/3 = 2 and SumXY =
@@ -922,7 +922,7 @@ namespace EquationParser
             double SumXX = 0.0;
             double SumXY = 0.0;
             double SumYY = 0.0;
-            // x is measured from the first x, so that equal x values sum to exactly 0.
+            // x is measured from the first x, so SumXX is exactly 0 when every x is equal.
             double X0 = (Double)Value[0];
             for (int i = 0; i < j; i += 2)
             {
@@ -934,7 +934,7 @@ namespace EquationParser
                 SumYY += (Double)Value[i + 1] * (Double)Value[i + 1];
             }
             //calculate slope
-            if ((N != 0) && (SumXX - (SumX * SumX) / N != 0))
+            if ((N != 0) && (SumXX != 0))
             {
                 // Same centring as Slope. With (1,2), (2,4), (3,6) the slope is 2, the means are 2
                 // (1 from the first x) and 4, and the intercept is 4 - 2*2 = 0.
