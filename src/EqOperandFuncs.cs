@@ -397,7 +397,7 @@ namespace EquationParser
             {
                 // The second argument is searched for inside the first. The string overload of
                 // IndexOf uses a culture-sensitive comparison.
-                r =  (double)(text.IndexOf(search));
+                r = text.IndexOf(search);
             }
             Result = r;
 

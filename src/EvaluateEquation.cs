@@ -1325,10 +1325,10 @@ namespace EquationParser
                                 val = Convert.ChangeType(res, typeof(ulong));
                                 break;
                             case TypeCode.Single:
-                                val = (float)res;
+                                val = res;
                                 break;
                             case TypeCode.Double:
-                                val = (double)res;
+                                val = res;
                                 break;
                             case TypeCode.Boolean:
                                 val = res;

@@ -73,7 +73,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkMaxCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -144,7 +144,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -215,7 +215,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkLocCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -273,7 +273,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkWidthCalc(m_DataVector, HalfMaxCutoff, StartX, EndX,  ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -378,7 +378,7 @@ namespace EquationParser
 
             }
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -481,7 +481,7 @@ namespace EquationParser
 
             }
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -549,7 +549,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.TQPkLocCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -617,7 +617,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkMinCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -685,7 +685,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkMaxCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -737,7 +737,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.GaussHalfWidthCalc(m_DataVector, HalfMaxCutoff, StartX, EndX, ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -790,7 +790,7 @@ namespace EquationParser
             if (m_DataVector != null)
                 DataVectorOperations.Area.PkCutonCalc(m_DataVector, HalfMaxCutoff, StartX, EndX,  ref Result1);
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -871,7 +871,7 @@ namespace EquationParser
                 Result1 = SumXY / SumXX; //slope
             }
 
-            Result = (Object)Result1;
+            Result = Result1;
 
 
             return true;
@@ -948,7 +948,7 @@ namespace EquationParser
                 Result1 = SumY - (Result1 * (SumX + X0)); // intercept
             }
 
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
@@ -1007,7 +1007,7 @@ namespace EquationParser
             {
                 Result1 = Sumxy / Sumx2;
             }
-            Result = (Object)Result1;
+            Result = Result1;
 
             return true;
         }
