@@ -843,21 +843,21 @@ namespace EquationParser
                 
             }
 
-            string delimeter = "\t";
-            pos = text.IndexOf(delimeter);
+            string delimiter = "\t";
+            pos = text.IndexOf(delimiter);
             if (pos < 0)
-                delimeter = ",";
+                delimiter = ",";
             // When the delimiter runs out, the remaining text is kept, so an index past the end
             // returns the last item.
             for (int i = 1; i < itemIndex; i++)
             {
-                pos = text.IndexOf(delimeter);
+                pos = text.IndexOf(delimiter);
                 if (pos >= 0)
                     text = text.Substring(pos + 1, text.Length - pos - 1);
             }
             if (text.Length > 0)
             {
-                pos = text.IndexOf(delimeter);
+                pos = text.IndexOf(delimiter);
                 if (pos >= 0)
                     text = text.Substring(0, pos);
             }
@@ -974,13 +974,13 @@ namespace EquationParser
                 return true;
 
             // If the argument is not a valid number, the result stays 0 rather than failing.
-            object tempVar;
+            object numberValue;
             var decimalChar = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            bool isValidNumber = EqUtils.ConvertStringToDouble(Value[0], out tempVar, decimalChar[0]);
+            bool isValidNumber = EqUtils.ConvertStringToDouble(Value[0], out numberValue, decimalChar[0]);
 
             if (isValidNumber)
             {
-                Result = tempVar;
+                Result = numberValue;
             }
             return true;
         }  	// ExecuteFunction

@@ -30,16 +30,15 @@ namespace EquationParser
 
             // DecimalSeparator is the separator the caller expects. The scan records which
             // separator character, if any, appears in the text.
-            char badSeparator = DecimalSeparator;
-            char goodSeparator= ' ';
+            char foundSeparator = ' ';
             // Any character outside digits, '.', the given separator, 'e' and '-' ends the scan,
             // and the text is returned unparsed. '+', 'E' and spaces count as non-numeric here.
             foreach (char ch in expressionString)
             {
-                if (ch == badSeparator)
-                    goodSeparator = ch;
+                if (ch == DecimalSeparator)
+                    foundSeparator = ch;
                 else if (ch == '.')
-                    goodSeparator = ch;
+                    foundSeparator = ch;
                 else if (ch >= '0' && ch <= '9')
                     ;
 // The following is needed for scientific notation
@@ -59,7 +58,7 @@ namespace EquationParser
                 // A '.' that is not the caller's separator is parsed with the invariant culture,
                 // so "1.5" works even when the separator is ','. Every other case goes through the
                 // current culture.
-                if (goodSeparator == '.' && goodSeparator != badSeparator)
+                if (foundSeparator == '.' && foundSeparator != DecimalSeparator)
                 {
                     if (double.TryParse(expressionString,NumberStyles.Float,CultureInfo.InvariantCulture,out doubleResult) == true)
                     {

@@ -704,7 +704,7 @@ namespace EquationParser
                     double hiWL, out string error, out int stringLength, DataVectorInterfaces.IDataVector idv,
                     bool GetXLimits, List<double> xList)
         {
-            bool AllGood = false;
+            bool ErrorFound = false;
             error = "";
 
             string fs = Equation.ToLower();
@@ -766,10 +766,10 @@ namespace EquationParser
                                     }
                                     else
                                     {
-                                        AllGood = TestArgumentLimits(testval, func, loWL, hiWL, out error, idv);
+                                        ErrorFound = TestArgumentLimits(testval, func, loWL, hiWL, out error, idv);
                                         // A true result here means an error. The scan stops at the
                                         // first out-of-range argument.
-                                        if (AllGood)
+                                        if (ErrorFound)
                                             break;
                                     }
                                 }
@@ -794,8 +794,8 @@ namespace EquationParser
                                 }
                                 else
                                 {
-                                    AllGood = TestArgumentLimits(testval, func, loWL, hiWL, out error, idv);
-                                    if (AllGood)
+                                    ErrorFound = TestArgumentLimits(testval, func, loWL, hiWL, out error, idv);
+                                    if (ErrorFound)
                                         break;
                                 }
                             }
@@ -805,7 +805,7 @@ namespace EquationParser
                     }
                 }
 
-                if (!AllGood && (ind > 0) && (start > 0) && (start > ind))
+                if (!ErrorFound && (ind > 0) && (start > 0) && (start > ind))
                 {
                     //Get count of parameters
                     int MinParms;
@@ -829,12 +829,12 @@ namespace EquationParser
                     string tplt = Properties.Resources.IDS_WrongNumArgs;
                     if (numArgs < MinParms)
                     {
-                        AllGood = true;
+                        ErrorFound = true;
                         error = string.Format(tplt, func.BaseFunctionName, MinParms, numArgs);
                     }
                     else if (func.NumberOfParameters > 0 && numArgs > func.NumberOfParameters)
                     {
-                        AllGood = true;
+                        ErrorFound = true;
                         error = string.Format(tplt, func.BaseFunctionName, func.NumberOfParameters, numArgs);
                     }
 
@@ -862,13 +862,13 @@ namespace EquationParser
                 }
                 if (!GoodLength)
                 {
-                    AllGood = true;
+                    ErrorFound = true;
                     string tplt = Properties.Resources.IDS_InvalidFuncUsage;
                     error = string.Format(tplt, func.BaseFunctionName);
                 }
             }
 
-            return AllGood;
+            return ErrorFound;
         }
 
 
@@ -1141,7 +1141,7 @@ namespace EquationParser
             EquationTypes eType;
             IEquationFunction func = null;
             string sub;
-            string newVal = "";
+            string lastSeparator = "";
             string resultCategoryTag = CommandInterfaces.ResultIDFactory.ParameterResultID;
             object val = 0;
             double numValue = 0;
@@ -1151,7 +1151,7 @@ namespace EquationParser
             int ch = 0;    //The number of characters found to be part of the element
             int sindex = 0;            //The equation index counter
             int len = Equation.Length;  //Equation length
-            string LastNumValue = "";
+            string LastStringValue = "";
 
             m_OperationList.Clear();
             m_ValueList.Clear();
@@ -1300,7 +1300,7 @@ namespace EquationParser
                         }
                     }
 
-                    newVal = "";     //Set the value of the element starter
+                    lastSeparator = "";     //No separator since this element
                 }
                 else if ((m_ResultStore != null) &&
                     m_ResultStore.FindResultObjectByName(sub, resultCategoryTag, ref res, ref ch))
@@ -1361,18 +1361,18 @@ namespace EquationParser
 
                         eType = EquationTypes.Equation_ResultTag;
                     }
-                    newVal = "";     //Set the value of the element starter
+                    lastSeparator = "";     //No separator since this element
                 }
                 //Determine the type of element (result, literal, operator...)
                 else if (GetNumericType(sub, out eType, out ch, out numValue))
                 {
                     val = numValue;
-                    newVal = "";     //Set the value of the element starter
+                    lastSeparator = "";     //No separator since this element
                 }
-                else if (GetStringType(sub, out eType, out ch, out LastNumValue))
+                else if (GetStringType(sub, out eType, out ch, out LastStringValue))
                 {
-                    val = LastNumValue;
-                    newVal = "";     //Set the value of the element starter
+                    val = LastStringValue;
+                    lastSeparator = "";     //No separator since this element
                 }
                 else if (GetExpressionElementType(sub, out eType, out ch))
                 {
@@ -1384,12 +1384,12 @@ namespace EquationParser
                         {
                             prevOper = m_OperationList[m_OperationList.Count - 1];
                         }
-                        // newVal holds the last single separator character consumed. A '-' that
+                        // lastSeparator holds the last separator character consumed. A '-' that
                         // follows a list separator after a result or a ')', as in "f(a;-1)" or
                         // "f(g(a);-1)", is a sign, not a subtraction. A '-' at the start, or after
                         // anything that is not a value or a right parenthesis, is also a sign. For
                         // example, "2*-3" becomes 2 * (-1 * 3) = -6.
-                        if ((newVal.Length > 0) && (newVal.Equals(lsep)) && (m_OperationList.Count > 0) &&
+                        if ((lastSeparator.Length > 0) && (lastSeparator.Equals(lsep)) && (m_OperationList.Count > 0) &&
                             ((prevOper == EquationTypes.Equation_ResultTag) || (prevOper == EquationTypes.Equation_RightParen)))
                         {
                             eType = EquationTypes.Equation_Negative;
@@ -1423,7 +1423,7 @@ namespace EquationParser
                     }
 
 
-                    newVal = "";     //Set the value of the element starter
+                    lastSeparator = "";     //No separator since this element
                 }
                 else
                 {
@@ -1457,11 +1457,11 @@ namespace EquationParser
                     else
                     {
                         // A lone separator is consumed. Any separator other than a space is
-                        // remembered in newVal for the unary minus check.
+                        // remembered in lastSeparator for the unary minus check.
                         ch = 1;
                         if (sub[0] != ' ')
                         {
-                            newVal = sub.Substring(0, 1);               //Add to the strings
+                            lastSeparator = sub.Substring(0, 1);               //Remember the separator
                         }
                     }
                 }
@@ -2504,7 +2504,7 @@ namespace EquationParser
             NumChars = 0;
 
             EquationType = EquationTypes.Equation_Illegal;
-            bool decimalFound = false;
+            bool endFound = false;
 
             string numberDecimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             char nds = numberDecimalSeparator[0];
@@ -2528,12 +2528,12 @@ namespace EquationParser
                 }
                 else
                 {
-                    decimalFound = true;
+                    endFound = true;
                 }
             }
-            while ((i < Expression.Length) && !decimalFound);
+            while ((i < Expression.Length) && !endFound);
 
-            if ((i >= Expression.Length) || decimalFound)
+            if ((i >= Expression.Length) || endFound)
             {
                 //object for getting value
                 object val;

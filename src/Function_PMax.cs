@@ -52,7 +52,7 @@ namespace EquationParser
                 StartY = (Double)Value[3];
 
             // Peak Max (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             // -1 marks an argument as not given. If EndY is absent, StartY is treated as absent
             // too, even when it was passed, so the last two arguments are taken only as a pair or
@@ -71,9 +71,9 @@ namespace EquationParser
             // Without a data vector the result stays 0.0 and success is still reported, so 0
             // stands for both "no data" and a real zero.
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkMaxCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
+                DataVectorOperations.Area.PkMaxCalc(m_DataVector, StartX, EndX, EndY, StartY, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -127,7 +127,7 @@ namespace EquationParser
                 StartY = (Double)Value[3];
 
             // Peak Average (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             // -1 marks an argument as not given. A missing EndY discards StartY as well.
             if (EndY == -1.0)
@@ -142,9 +142,9 @@ namespace EquationParser
             }
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
+                DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, EndY, StartY, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -198,7 +198,7 @@ namespace EquationParser
             if (NumberOfParameters >= 4)
                 StartY = (Double)Value[3];
 
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             // -1 marks an argument as not given. A missing EndY discards StartY as well.
             if (EndY == -1.0)
@@ -213,9 +213,9 @@ namespace EquationParser
             }
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkLocCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
+                DataVectorOperations.Area.PkLocCalc(m_DataVector, StartX, EndX, EndY, StartY, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -267,13 +267,13 @@ namespace EquationParser
                 HalfMaxCutoff = (Double)Value[2];
 
             // Peak Width (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkWidthCalc(m_DataVector, HalfMaxCutoff, StartX, EndX,  ref Result1);
+                DataVectorOperations.Area.PkWidthCalc(m_DataVector, HalfMaxCutoff, StartX, EndX,  ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -315,7 +315,7 @@ namespace EquationParser
 
         public override bool ExecuteFunction(Object[] Value, out Object Result)
         {
-            double Result1 = 0;
+            double ResultValue = 0;
 
             Double EndX = (Double)Value[0];
             Double StartX = (Double)Value[0];
@@ -339,7 +339,7 @@ namespace EquationParser
 
                 //only return 1 value
                 if (m_DataVector != null)
-                    DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref Result1);
+                    DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref ResultValue);
 
             }
             else if (NumberOfParameters == 4)
@@ -350,7 +350,7 @@ namespace EquationParser
 
                 //only return 1 value
                 if (m_DataVector != null)
-                    DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref Result1);
+                    DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref ResultValue);
             }
             else
             {
@@ -374,11 +374,11 @@ namespace EquationParser
                 }
           
                 if (m_DataVector != null)
-                    DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, StartY, RightX, ref Result1);
+                    DataVectorOperations.Area.PkAvgCalc(m_DataVector, StartX, EndX, StartY, RightX, ref ResultValue);
 
             }
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -418,7 +418,7 @@ namespace EquationParser
 
         public override bool ExecuteFunction(Object[] Value, out Object Result)
         {
-            double Result1 = 0;
+            double ResultValue = 0;
 
             Double EndX = (Double)Value[1];
             Double StartX = (Double)Value[0];
@@ -442,7 +442,7 @@ namespace EquationParser
 
                 //only return 1 value
                 if (m_DataVector != null)
-                    DataVectorOperations.Area.AreaCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref Result1);
+                    DataVectorOperations.Area.AreaCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref ResultValue);
 
             }
             else if (NumberOfParameters == 5)
@@ -453,7 +453,7 @@ namespace EquationParser
 
                 //only return 1 value
                 if (m_DataVector != null)
-                    DataVectorOperations.Area.AreaCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref Result1);
+                    DataVectorOperations.Area.AreaCalc(m_DataVector, StartX, EndX, StartY, EndY, LeftX, LeftY, RightX, RightY, ref ResultValue);
             }
             else
             {
@@ -477,11 +477,11 @@ namespace EquationParser
                 }
 
                 if (m_DataVector != null)
-                    DataVectorOperations.Area.AreaCalc(m_DataVector, StartX, EndX, StartY, RightX, ref Result1);
+                    DataVectorOperations.Area.AreaCalc(m_DataVector, StartX, EndX, StartY, RightX, ref ResultValue);
 
             }
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -532,7 +532,7 @@ namespace EquationParser
                 StartY = (Double)Value[3];
 
             // Peak Location (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             // -1 marks an argument as not given. A missing EndY discards StartY as well.
             if (EndY == -1.0)
@@ -547,9 +547,9 @@ namespace EquationParser
             }
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.TQPkLocCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
+                DataVectorOperations.Area.TQPkLocCalc(m_DataVector, StartX, EndX, EndY, StartY, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -600,7 +600,7 @@ namespace EquationParser
                 StartY = (Double)Value[3];
 
             // Peak Min (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             // -1 marks an argument as not given. A missing EndY discards StartY as well.
             if (EndY == -1.0)
@@ -615,9 +615,9 @@ namespace EquationParser
             }
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkMinCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
+                DataVectorOperations.Area.PkMinCalc(m_DataVector, StartX, EndX, EndY, StartY, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -668,7 +668,7 @@ namespace EquationParser
                 StartY = (Double)Value[3];
 
             // Peak Max (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             // -1 marks an argument as not given. A missing EndY discards StartY as well.
             if (EndY == -1.0)
@@ -683,9 +683,9 @@ namespace EquationParser
             }
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkMaxCalc(m_DataVector, StartX, EndX, EndY, StartY, ref Result1);
+                DataVectorOperations.Area.PkMaxCalc(m_DataVector, StartX, EndX, EndY, StartY, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -732,12 +732,12 @@ namespace EquationParser
                 HalfMaxCutoff = (Double)Value[2];
 
             // Gaussian Half Width (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.GaussHalfWidthCalc(m_DataVector, HalfMaxCutoff, StartX, EndX, ref Result1);
+                DataVectorOperations.Area.GaussHalfWidthCalc(m_DataVector, HalfMaxCutoff, StartX, EndX, ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -784,13 +784,13 @@ namespace EquationParser
                 HalfMaxCutoff = (Double)Value[2];
 
             // Peak Cutoff (Return zero on error or undefined.)
-            double Result1 = 0.0;
+            double ResultValue = 0.0;
 
 
             if (m_DataVector != null)
-                DataVectorOperations.Area.PkCutonCalc(m_DataVector, HalfMaxCutoff, StartX, EndX,  ref Result1);
+                DataVectorOperations.Area.PkCutonCalc(m_DataVector, HalfMaxCutoff, StartX, EndX,  ref ResultValue);
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -834,7 +834,7 @@ namespace EquationParser
         /// </summary>
         public override bool ExecuteFunction(Object[] Value, out Object Result)
         {
-            double Result1 = -1;
+            double ResultValue = -1;
 
             int j = NumberOfParameters;
             // Only whole (x, y) pairs are used. An odd trailing argument is dropped, so 5
@@ -868,10 +868,10 @@ namespace EquationParser
                 SumXY -= (SumX * SumY) / N;
                 SumX = SumX / N;
                 SumY = SumY / N;
-                Result1 = SumXY / SumXX; //slope
+                ResultValue = SumXY / SumXX; //slope
             }
 
-            Result = Result1;
+            Result = ResultValue;
 
 
             return true;
@@ -912,7 +912,7 @@ namespace EquationParser
         /// </summary>
         public override bool ExecuteFunction(Object[] Value, out Object Result)
         {
-            double Result1 = -1;
+            double ResultValue = -1;
 
             int j = NumberOfParameters;
             j = (j / 2) * 2;
@@ -942,13 +942,13 @@ namespace EquationParser
                 SumXY -= (SumX * SumY) / N;
                 SumX = SumX / N;
                 SumY = SumY / N;
-                Result1 = SumXY / SumXX; //slope
+                ResultValue = SumXY / SumXX; //slope
                 // The intercept comes from the slope and the two means. SumX and SumY hold the
                 // means only after the two divisions above, so those divisions must run first.
-                Result1 = SumY - (Result1 * (SumX + X0)); // intercept
+                ResultValue = SumY - (ResultValue * (SumX + X0)); // intercept
             }
 
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -990,7 +990,7 @@ namespace EquationParser
         /// </summary>
         public override bool ExecuteFunction(Object[] Value, out Object Result)
         {
-            double Result1 = -1;
+            double ResultValue = -1;
 
             int j = NumberOfParameters;
             // Rounds the argument count down to an even number so that Value[i + 1] always exists
@@ -1005,9 +1005,9 @@ namespace EquationParser
             }
             if (Sumx2 != 0)
             {
-                Result1 = Sumxy / Sumx2;
+                ResultValue = Sumxy / Sumx2;
             }
-            Result = Result1;
+            Result = ResultValue;
 
             return true;
         }
@@ -1341,7 +1341,7 @@ namespace EquationParser
         /// </summary>
         public override bool ExecuteFunction(object[] Value, out object Result)
         {
-            bool ResultNumber = false;
+            bool FilenameChecked = false;
             string Filename = null;
 
             if(Value != null && Value.GetLength(0) > 0 && NumberOfParameters == 1)
@@ -1360,8 +1360,8 @@ namespace EquationParser
                     FileExists = System.IO.File.Exists(Filename);
 
                     // Success is reported only after a non-empty name was checked. If File.Exists
-                    // throws, ResultNumber stays false.
-                    ResultNumber = true;
+                    // throws, FilenameChecked stays false.
+                    FilenameChecked = true;
                 }
     
             }
@@ -1373,7 +1373,7 @@ namespace EquationParser
  
         
             Result = FileExists;
-            return ResultNumber;
+            return FilenameChecked;
         }
 
     }
