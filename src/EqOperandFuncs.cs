@@ -642,8 +642,7 @@ namespace EquationParser
             int index = filepath.LastIndexOf('\\');
             if (index > 0)
             {
-                string nameOnly = filepath.Substring(0, index) + "," + filepath.Substring(index + 1);
-                Result = nameOnly;
+                Result = filepath.Substring(0, index) + "," + filepath.Substring(index + 1);
             }
 			return true;
         }  	// ExecuteFunction

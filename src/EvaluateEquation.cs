@@ -305,8 +305,7 @@ namespace EquationParser
                     error = Properties.Resources.IDS_EmptyName;
                 else
                 {
-                    var str = Name[ind];
-                    error = string.Format(Properties.Resources.IDS_IllegalChar, str);
+                    error = string.Format(Properties.Resources.IDS_IllegalChar, Name[ind]);
                 }
                 return false;
             }
@@ -336,8 +335,7 @@ namespace EquationParser
                         //Check each spacial name
                         foreach (IEquationFunction func in m_FunctionFactory)
                         {
-                            string fu = func.BaseFunctionName.ToLower();
-                            if (test.Equals(fu))
+                            if (test.Equals(func.BaseFunctionName.ToLower()))
                             {
                                 IsSpecialName = true;
                                 error = string.Format(Properties.Resources.IDS_ReservedWord, func.BaseFunctionName);
@@ -346,8 +344,7 @@ namespace EquationParser
                         string[] specials = { "LastTaskSucceeded", "LoopIndex" };
                         foreach (string special in specials)
                         {
-                            string l = special.ToLower();
-                            if (test.Equals(l))
+                            if (test.Equals(special.ToLower()))
                             {
                                 IsSpecialName = true;
                                 error = string.Format(Properties.Resources.IDS_ReservedWord, special);
@@ -613,8 +610,7 @@ namespace EquationParser
 
                 if (bad)
                 {
-                    string tplt = Properties.Resources.IDS_CantInterpWL;
-                    error = string.Format(tplt, interpolationLimit, specified);
+                    error = string.Format(Properties.Resources.IDS_CantInterpWL, interpolationLimit, specified);
                 }
             }
             return bad;
@@ -676,8 +672,7 @@ namespace EquationParser
                 {
                     if ((argVal < loWL) || (argVal > hiWL))
                     {
-                        string tplt = Properties.Resources.IDS_WLOutsideLimits;
-                        error = string.Format(tplt, func.BaseFunctionName, loWL, hiWL);
+                        error = string.Format(Properties.Resources.IDS_WLOutsideLimits, func.BaseFunctionName, loWL, hiWL);
                         Result = true;
                     }
                 }
@@ -863,8 +858,7 @@ namespace EquationParser
                 if (!GoodLength)
                 {
                     ErrorFound = true;
-                    string tplt = Properties.Resources.IDS_InvalidFuncUsage;
-                    error = string.Format(tplt, func.BaseFunctionName);
+                    error = string.Format(Properties.Resources.IDS_InvalidFuncUsage, func.BaseFunctionName);
                 }
             }
 
@@ -924,23 +918,11 @@ namespace EquationParser
                 return false;
             }
 
-            bool testResult = false;
-
             //Test the expression, this function will set error messages as needed.
             ExtractValues(Expression, NumericOnly, loWL, hiWL, true, out error, false, null);
             // The expression counts as invalid whenever any error text was produced, including
             // errors that did not stop parsing.
-            if (error.Length != 0)
-                testResult = true;
-
-            if (testResult)
-            {
-                return false;
-            }
-            else
-            {
-                return true;
-            }
+            return error.Length == 0;
         }
 
 
@@ -1213,7 +1195,7 @@ namespace EquationParser
                         }
                     }
 
-                    //Send data vector back through.
+                    //Position of the closing parenthesis, once found
                     int bpos = ch;
                     // In numeric-only validation, any function that does not return double is
                     // rejected.
@@ -1791,8 +1773,7 @@ namespace EquationParser
             int i = 0;
             int NumParts = m_SubOperationList.Count;
 
-            string nsDecSep = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            char decSep = nsDecSep[0];
+            char decSep = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
 
             while (OperationSucceeded)
             {
@@ -1976,9 +1957,7 @@ namespace EquationParser
                                         }
                                         else
                                         {
-                                            double top = (double)m_SubValueList[i - 1];
-                                            double bot = (double)m_SubValueList[i + 1];
-                                            Result = top / bot;
+                                            Result = (double)m_SubValueList[i - 1] / (double)m_SubValueList[i + 1];
                                         }
                                         break;
                                     case EquationTypes.Equation_Add:
@@ -2315,8 +2294,7 @@ namespace EquationParser
                             //Attempt to evaluate the function
                             try
                             {
-                                object[] ParamArray = ParamList.ToArray();
-                                func.ExecuteFunction(ParamArray, out Result);
+                                func.ExecuteFunction(ParamList.ToArray(), out Result);
                             }
                             catch
                             {
@@ -2506,8 +2484,7 @@ namespace EquationParser
             EquationType = EquationTypes.Equation_Illegal;
             bool endFound = false;
 
-            string numberDecimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            char nds = numberDecimalSeparator[0];
+            char nds = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
 
             //While the first characters are numbers or decimal points
             do
