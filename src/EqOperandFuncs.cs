@@ -16,7 +16,7 @@ namespace EquationParser
 	public class Function_if2rng : Function_base
     {
 		//------------------------------------------------------------------------------------------
-		//	Function_if2rng Constructor  (Inherits from BaseFunctionClass)
+		//	Function_if2rng Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
 		public Function_if2rng()
         {
@@ -109,7 +109,7 @@ namespace EquationParser
 	public class Function_spcl_napro : Function_base
     {
 		//------------------------------------------------------------------------------------------
-		//	Function_spcl_napro Constructor  (Inherits from BaseFunctionClass)
+		//	Function_spcl_napro Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
 		public Function_spcl_napro()
 			: base()
@@ -276,7 +276,7 @@ namespace EquationParser
 	public class Function_spcl_guan : Function_base
     {
 		//------------------------------------------------------------------------------------------
-		//	Function_spcl_guan Constructor  (Inherits from BaseFunctionClass)
+		//	Function_spcl_guan Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
 		public Function_spcl_guan()
 			: base()
@@ -368,7 +368,7 @@ namespace EquationParser
 	public class Function_findtextindex : Function_base
     {
         //------------------------------------------------------------------------------------------
-        //	Function_findtextindex Constructor  (Inherits from BaseFunctionClass)
+        //	Function_findtextindex Constructor  (Inherits from Function_base)
         //------------------------------------------------------------------------------------------
         public Function_findtextindex()
         {
@@ -615,7 +615,7 @@ namespace EquationParser
 	public class Function_DirAndFile : Function_base
     {
 		//------------------------------------------------------------------------------------------
-		//	Function_DirAndFile Constructor  (Inherits from BaseFunctionClass)
+		//	Function_DirAndFile Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
 		public Function_DirAndFile()
         {
@@ -995,7 +995,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_Absorbance Constructor  (Inherits from BaseFunctionClass)
+		//	Function_Absorbance Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_Absorbance()
         {
@@ -1087,7 +1087,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_AbsorbanceRatio Constructor  (Inherits from BaseFunctionClass)
+		//	Function_AbsorbanceRatio Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_AbsorbanceRatio()
         {
@@ -1198,7 +1198,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_Intensity Constructor  (Inherits from BaseFunctionClass)
+		//	Function_Intensity Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_Intensity()
         {
@@ -1246,7 +1246,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_IntensityRatio Constructor  (Inherits from BaseFunctionClass)
+		//	Function_IntensityRatio Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_IntensityRatio()
         {
@@ -1306,7 +1306,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_Reflectance Constructor  (Inherits from BaseFunctionClass)
+		//	Function_Reflectance Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_Reflectance()
         {
@@ -1399,7 +1399,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_Transmittance Constructor  (Inherits from BaseFunctionClass)
+		//	Function_Transmittance Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_Transmittance()
         {
@@ -1491,7 +1491,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_Area Constructor  (Inherits from BaseFunctionClass)
+		//	Function_Area Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_Area()
         {
@@ -1515,8 +1515,8 @@ namespace EquationParser
             if (NumberOfParameters >= 4)
                 xValue3 = (double)(Value[3]);
             double IValue = 0;
-            // Both branches only reassign the values they already hold, so -1 already reaches
-            // AreaCalc through the defaults above.
+            // -1 marks a baseline point as not given. A missing first point discards the second
+            // as well.
             if (xBase == -1)
             {
                 xBase = -1;
@@ -1547,7 +1547,7 @@ namespace EquationParser
     {
         IDataVector m_DataVector = null;
         //------------------------------------------------------------------------------------------
-		//	Function_PMin Constructor  (Inherits from BaseFunctionClass)
+		//	Function_PMin Constructor  (Inherits from Function_base)
 		//------------------------------------------------------------------------------------------
         public Function_PMin()
         {

@@ -83,7 +83,7 @@ namespace EquationParser
         /// operators</summary>
         private List<string> m_Elements = new List<string>();
 
-        /// <summary>A genetic list of element types that correspond directly to the strings
+        /// <summary>A generic list of element types that correspond directly to the strings
         /// in m_Elements</summary>
         private List<EquationTypes> m_ElementTypes = new List<EquationTypes>();
 

@@ -80,7 +80,7 @@ namespace EquationParser
         /// <summary>
         /// Set data vector for this function to operate on.
         /// </summary>
-        /// <param name="data">BaseDefines.DataVector</param>
+        /// <param name="data">The data vector</param>
         public void SetDataVector(DataVectorInterfaces.IDataVector data)
         {
             m_DataVector = data;
@@ -151,7 +151,7 @@ namespace EquationParser
         /// <summary>
         /// Set data vector for this function to operate on.
         /// </summary>
-        /// <param name="data">BaseDefines.DataVector</param>
+        /// <param name="data">The data vector</param>
         public void SetDataVector(DataVectorInterfaces.IDataVector data)
         {
             m_DataVector = data;
@@ -222,7 +222,7 @@ namespace EquationParser
         /// <summary>
         /// Set data vector for this function to operate on.
         /// </summary>
-        /// <param name="data">BaseDefines.DataVector</param>
+        /// <param name="data">The data vector</param>
         public void SetDataVector(DataVectorInterfaces.IDataVector data)
         {
             m_DataVector = data;
@@ -280,7 +280,7 @@ namespace EquationParser
         /// <summary>
         /// Set data vector for this function to operate on.
         /// </summary>
-        /// <param name="data">BaseDefines.DataVector</param>
+        /// <param name="data">The data vector</param>
         public void SetDataVector(DataVectorInterfaces.IDataVector data)
         {
             m_DataVector = data;
@@ -797,7 +797,7 @@ namespace EquationParser
         /// <summary>
         /// Set data vector for this function to operate on.
         /// </summary>
-        /// <param name="data">BaseDefines.DataVector</param>
+        /// <param name="data">The data vector</param>
         public void SetDataVector(DataVectorInterfaces.IDataVector data)
         {
             m_DataVector = data;
