@@ -772,6 +772,11 @@ namespace EquationParser
                             start = i;
                         }
                     }
+                    else if ((fs[i] == '"') && (fs.IndexOf('"', i + 1) > 0))
+                    {
+                        // Quoted text is one value, as the parser reads it, so the scan passes to its closing quote.
+                        i = fs.IndexOf('"', i + 1);
+                    }
                     else if ((fs[i] == lsep[0]) && (LeftParenCount == 1))
                     {
                         //Extract a parameter
@@ -898,7 +903,8 @@ namespace EquationParser
 
             int plus = 0;
             int minus = 0;
-            foreach (char c in Expression)
+            // Quoted text, from a '"' to the next '"', is left out of the count.
+            foreach (char c in System.Text.RegularExpressions.Regex.Replace(Expression, "\"[^\"]*\"", ""))
             {
                 if (c == '(')
                 {

@@ -20,6 +20,12 @@ namespace EquationParser.Tests
             Assert.Equal("Cannot interpolate stored wavelength.", Validate("Area(500,600)"));
             Assert.Equal("", Validate("Max(1,2)*Area(130,170)"));
             Assert.Equal("", Validate("FindTextIndex(\"b\",\"abc\")+1", true));
+            // Separators and parentheses inside quoted text are part of the text.
+            Assert.Equal("", Validate("GetItem(\"red,green,blue\",2)"));
+            Assert.Equal("", Validate("Uppercase(\"a,b\")"));
+            Assert.Equal("", Validate("FindTextIndex(\"a,b\",\",\")"));
+            Assert.Equal("", Validate("TextLength(\"x(y\")"));
+            Assert.Equal("Getitem: Wrong number of arguments.", Validate("GetItem(\"a,b\")"));
         }
 
         [Fact]
